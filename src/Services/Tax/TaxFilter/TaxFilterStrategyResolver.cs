@@ -1,0 +1,37 @@
+using zenraLix.Folio.Core.Services.Tax.Interface;
+using zenraLix.Folio.Core.Services.Tax.TaxFilter;
+using zenraLix.Folio.ViewModels.Enums;
+using zenraLix.Folio.ViewModels.Models;
+
+namespace zenraLix.Folio.Core.Services.Tax.TaxFilter
+{
+    class TaxFilterStrategyResolver : ITaxFilterStrategyResolver
+    {
+        public ITaxFilterStrategy Resolve(FolioContext folioContext)
+        {
+            var defaultTaxFilterStrategy = new DefaultTaxFilterStrategy();
+
+            switch (folioContext.FolioEntityType)
+            {
+                case FolioEntityType.None:
+                case FolioEntityType.Account:
+                    return defaultTaxFilterStrategy;
+                case FolioEntityType.Reservation:
+
+                    // Only these two source ids switch to the VAT-excluding filter; every other
+                    // reservation and entity type uses the default filter.
+                    var sourceID = folioContext.Reservation.SourceId;
+
+                    if (sourceID == 4023 || sourceID == 4130)
+                    {
+                        return new ExcludeVatFilterStrategy();
+                    }
+
+                    return defaultTaxFilterStrategy;
+
+                default:
+                    return defaultTaxFilterStrategy;
+            }
+        }
+    }
+}
