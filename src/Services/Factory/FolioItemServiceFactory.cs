@@ -3,6 +3,7 @@ using zenraLix.Folio.Core.Data;
 using zenraLix.Folio.Core.Services.Fee;
 using zenraLix.Folio.Core.Services.Interface;
 using zenraLix.Folio.Core.Services.Tax;
+using zenraLix.Folio.Core.Services.Tax.TaxFilter;
 using zenraLix.Folio.ViewModels.Enums;
 
 namespace zenraLix.Folio.Core.Services.Factory

@@ -2,6 +2,7 @@ using System;
 using zenraLix.Folio.Core.Services.Fee;
 using zenraLix.Folio.Core.Services.Interface;
 using zenraLix.Folio.Core.Services.Tax;
+using zenraLix.Folio.Core.Services.Tax.TaxFilter;
 using zenraLix.Folio.ViewModels.Enums;
 
 namespace zenraLix.Folio.Core.Services.Factory

@@ -6,7 +6,6 @@ using zenraLix.Folio.Core.Services.Fee.Interface;
 using zenraLix.Folio.ViewModels.Enums;
 using zenraLix.Folio.ViewModels.Models;
 using zenraLix.Folio.Core.Data.Interfaces;
-using zenraLix.Folio.Core.ExtensionMethods;
 using zenraLix.Folio.Core.Extensions;
 
 namespace zenraLix.Folio.Core.Services.Fee

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using zenraLix.Extensions;
 using zenraLix.Folio.Core.Data.Interfaces;
-using zenraLix.Folio.Core.ExtensionMethods;
 using zenraLix.Folio.Core.Extensions;
 using zenraLix.Folio.Core.Services.Fee.Interface;
 using zenraLix.Folio.ViewModels.Models;

@@ -6,7 +6,6 @@ using zenraLix.Folio.Core.Extensions;
 using zenraLix.Folio.Core.Services.Fee.Interface;
 using zenraLix.Folio.ViewModels.Enums;
 using zenraLix.Folio.ViewModels.Models;
-using zenraLix.Rates.ViewModels;
 
 namespace zenraLix.Folio.Core.Services.Fee
 {

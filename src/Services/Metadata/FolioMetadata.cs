@@ -4,6 +4,7 @@ using zenraLix.Folio.Core.Services.Factory;
 using zenraLix.Folio.Core.Services.Fee;
 using zenraLix.Folio.Core.Services.Interface;
 using zenraLix.Folio.Core.Services.Tax;
+using zenraLix.Folio.Core.Services.Tax.TaxFilter;
 using zenraLix.Folio.ViewModels.Enums;
 using zenraLix.Folio.ViewModels.Models;
 

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using zenraLix.Extensions;
-using zenraLix.Folio.Core.Data.Exceptions;
 using zenraLix.Folio.Core.Data.Interfaces;
 using zenraLix.Folio.Core.Extensions;
 using zenraLix.Folio.Core.Services.Tax.Interface;
 using zenraLix.Folio.Core.Services.Tax.TaxHelpers;
 using zenraLix.Folio.Core.Services.Tax.TaxCalculations;
 using zenraLix.Folio.ViewModels.Enums;
-using zenraLix.Folio.ViewModels.Exceptions;
 using zenraLix.Folio.ViewModels.Models;
 
 namespace zenraLix.Folio.Core.Services.Tax
