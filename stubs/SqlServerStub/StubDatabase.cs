@@ -136,9 +136,13 @@ namespace SqlServerStub
         {
             foreach (var (column, parameter) in Filters)
             {
-                parameters.TryGetValue(parameter, out var wanted);
+                if (!parameters.TryGetValue(parameter, out var wanted) || wanted == null)
+                {
+                    continue;
+                }
+
                 var stored = Value(row, column, wanted is bool ? StubColumnType.Bit : StubColumnType.Int);
-                if (wanted != null && stored != null && !wanted.Equals(stored))
+                if (stored != null && !wanted.Equals(stored))
                 {
                     return false;
                 }
