@@ -17,9 +17,8 @@ namespace zenraLix.Folio.Core.Validations
         public ServiceSettingValidator()
         {
             this.RuleFor(x => x.Connection).NotNull();
-            // With a null connection this rule reads State through null, so it cannot run cleanly
-            // after the NotNull failure.
-            this.RuleFor(x => x.Connection.State).Equal(ConnectionState.Open);
+            // A null connection is reported by the rule above, so State is read only when there is one.
+            this.RuleFor(x => x.Connection.State).Equal(ConnectionState.Open).When(x => x.Connection != null);
         }
 
         #endregion

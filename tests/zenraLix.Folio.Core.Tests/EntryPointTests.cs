@@ -51,7 +51,7 @@ namespace zenraLix.Folio.Core.Tests
         }
 
         [Fact]
-        public async Task BuildFolio_RefusesAnInvalidContextAnEmptyLineListOrAClosedConnection()
+        public async Task BuildFolio_RefusesAnInvalidContextAnEmptyLineListOrAClosedOrMissingConnection()
         {
             using var connection = OpenConnection();
             var builder = new FolioBuilder(new ServiceSetting(connection));
@@ -63,6 +63,8 @@ namespace zenraLix.Folio.Core.Tests
             await Assert.ThrowsAsync<AggregateException>(() => builder.BuildFolioAsync(Reservation(LedgerAccountType.Tax), new FolioLineItem[0]));
             connection.Close();
             await Assert.ThrowsAsync<AggregateException>(() => builder.BuildFolioAsync(Reservation(LedgerAccountType.Tax), new[] { Charge(1001, 100m) }));
+            var noConnection = await Assert.ThrowsAsync<AggregateException>(() => new FolioBuilder(new ServiceSetting(null)).BuildFolioAsync(Reservation(LedgerAccountType.Tax), new[] { Charge(1001, 100m) }));
+            Assert.IsType<ValidationException>(noConnection.InnerException);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
@@ -50,12 +49,14 @@ namespace zenraLix.Folio.Core.Tests
         }
 
         [Fact]
-        public async Task PercentPerNightFeeOnIntervalRate_WithNoRoomOfTheRoomClass_Throws()
+        public async Task PercentPerNightFeeOnIntervalRate_WithNoRoomOfTheRoomClass_GivesNoLines()
         {
             var context = Reservation(LedgerAccountType.Fee, nights: 7);
             context.Reservation.AssignedRooms = new[] { new AssignedRoom { RoomClassId = 200, DateEffective = Arrival } };
 
-            await Assert.ThrowsAsync<InvalidOperationException>(() => BuildAsync(context, new[] { Charge(1001, 700m, rateId: 503) }));
+            var lines = await BuildAsync(context, new[] { Charge(1001, 700m, rateId: 503) });
+
+            Assert.DoesNotContain(lines, x => x.ItemName == "Resort fee");
         }
 
         [Fact]

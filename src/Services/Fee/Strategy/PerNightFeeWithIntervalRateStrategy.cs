@@ -39,9 +39,9 @@ namespace zenraLix.Folio.Core.Services.Fee.Strategy
 	        var feeItemAmount = feeItem.FeeItemValue;
 
 	        // For a percent fee, the total charge is split per room first. For example, 300.00
-	        // over 3 rooms at 10% gives 10.00 on each line. With no matching rooms, the divisor is
-	        // zero and the helper throws.
-	        if (feeItem.IsPercent)
+	        // over 3 rooms at 10% gives 10.00 on each line. With no matching rooms there is nothing
+	        // to split and no fee line.
+	        if (feeItem.IsPercent && assignedRooms.Any())
 	        {
 				var totalFolioLineItemAmount = folioLineItems.Sum(x => x.Amount);
 		        var perNightRoomChargeAmount = _feeHelper.GetPerNightRoomChargeAmount(totalFolioLineItemAmount, assignedRooms.Count());
