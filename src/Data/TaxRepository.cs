@@ -112,15 +112,15 @@ namespace zenraLix.Folio.Core.Data
         /// </summary>
         private SqlParameter GetLedgerAccountIdsParam(IEnumerable<int> ledgerAccountIds)
         {
-            DataTable schedulingDataTable = new DataTable();
-            schedulingDataTable.Columns.Add("Id", typeof(int));
+            DataTable ledgerAccountIdsTable = new DataTable();
+            ledgerAccountIdsTable.Columns.Add("Id", typeof(int));
 
             foreach (var id in ledgerAccountIds)
             {
-                schedulingDataTable.Rows.Add(id);
+                ledgerAccountIdsTable.Rows.Add(id);
             }
             
-            return new SqlParameter("ledgerAccountIDs", SqlDbType.Structured) { Value = schedulingDataTable };
+            return new SqlParameter("ledgerAccountIDs", SqlDbType.Structured) { Value = ledgerAccountIdsTable };
         }
 
         /// <summary>

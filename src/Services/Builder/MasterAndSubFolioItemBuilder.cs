@@ -36,20 +36,20 @@ namespace zenraLix.Folio.Core.Services.Builder
 
         private async Task<IEnumerable<FolioLineItem>> BuildSubFolioItemsAsync(FolioContext folioContext, IEnumerable<FolioLineItem> folioLineItems)
         {
-            IFolioItemService ledgerAccountType;
+            IFolioItemService folioItemService;
             // Only fees have sub items, which are taxes computed on the fee lines. Other ledger
             // types return their master items unchanged.
             switch (folioContext.LedgerAccountType)
             {
                 case LedgerAccountType.Fee:
-                    ledgerAccountType = _folioItemServiceFactory.GetFolioItemService(LedgerAccountType.Tax);
+                    folioItemService = _folioItemServiceFactory.GetFolioItemService(LedgerAccountType.Tax);
                     break;
 
                 default:
                     return folioLineItems;
             }
 
-            return await ledgerAccountType.BuildFolioItemAsync(folioContext, folioLineItems);
+            return await folioItemService.BuildFolioItemAsync(folioContext, folioLineItems);
         }
     }
 }
