@@ -7,7 +7,7 @@ namespace zenraLix.Folio.Core.Extensions
 {
     public static class FolioLineItemExtensions
     {
-        private const int TaxLedgerAccountType = 4;
+        private const int TaxLedgerAccountType = (int)FolioLedgerType.Tax;
 
         /// <summary>
         /// Overwrites the line item with the tax setup's values and marks it as a tax line

@@ -1,5 +1,5 @@
+using zenraLix.Folio.Core.Data.Constant;
 using zenraLix.Folio.Core.Services.Tax.Interface;
-using zenraLix.Folio.Core.Services.Tax.TaxFilter;
 using zenraLix.Folio.ViewModels.Enums;
 using zenraLix.Folio.ViewModels.Models;
 
@@ -22,7 +22,7 @@ namespace zenraLix.Folio.Core.Services.Tax.TaxFilter
                     // reservation and entity type uses the default filter.
                     var sourceID = folioContext.Reservation.SourceId;
 
-                    if (sourceID == 4023 || sourceID == 4130)
+                    if (sourceID == Source.AirBnb || sourceID == Source.HomeAway)
                     {
                         return new ExcludeVatFilterStrategy();
                     }
