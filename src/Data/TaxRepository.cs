@@ -163,15 +163,13 @@ namespace zenraLix.Folio.Core.Data
         /// </summary>
         private TaxTier ReadTaxTier(SqlDataReader reader)
         {
-            var taxTier = new TaxTier
+            return new TaxTier
             {
                 MaximumCharge = reader["maxCharge"] is DBNull ? (decimal?)null : ((decimal?)reader["maxCharge"]),
                 MinimumCharge = (decimal)reader["minCharge"],
                 TaxItemId = (int)reader["taxItemId"],
                 Percentage = (decimal)reader["percentageApplied"]
             };
-
-            return taxTier;
         }
 
         /// <summary>

@@ -30,9 +30,7 @@ namespace zenraLix.Folio.Core.Services.Builder
             // repositories.
             ValidateAndThrow(folioContext, folioLineItems, _serviceSetting);
 
-            var result = await _folioItemBuilderFactory.GetFolioItemBuilder(folioContext.FolioItemBuildType).BuildFolioItemAsync(folioContext, folioLineItems);
-
-            return result;
+            return await _folioItemBuilderFactory.GetFolioItemBuilder(folioContext.FolioItemBuildType).BuildFolioItemAsync(folioContext, folioLineItems);
         }
 
         /// <summary>

@@ -33,12 +33,9 @@ namespace zenraLix.Folio.Core.Services.Fee
         /// </summary>
         public IFeeApplier Resolve(RecalculateOption recalculateOption)
         {
-            IFeeApplier strategy = recalculateOption == RecalculateOption.ApplyChanges
-                                       ? new ApplyDeltaFeeApplier(_feeCalculationStrategyResolver, _feeHelper, _feeRepository, _rateRepository)
-                                             as IFeeApplier
-                                       : new DefaultFeeApplier(_feeCalculationStrategyResolver, _feeHelper, _feeRepository, _rateRepository);
-
-            return strategy;
+            return recalculateOption == RecalculateOption.ApplyChanges
+                       ? new ApplyDeltaFeeApplier(_feeCalculationStrategyResolver, _feeHelper, _feeRepository, _rateRepository)
+                       : new DefaultFeeApplier(_feeCalculationStrategyResolver, _feeHelper, _feeRepository, _rateRepository);
         }
     }
 }

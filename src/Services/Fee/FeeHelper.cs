@@ -56,7 +56,7 @@ namespace zenraLix.Folio.Core.Services.Fee
                 return (roomChargeAmount * feeItemValue / 100).GetRoundValue();
             }
 
-		    return (feeItemValue).GetRoundValue();
+		    return feeItemValue.GetRoundValue();
 		}
 
 		/// <summary>

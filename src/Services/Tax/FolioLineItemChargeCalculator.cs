@@ -71,7 +71,7 @@ namespace zenraLix.Folio.Core.Services.Tax
             // split relies on the exact instances taken from the same input sequence.
             var allOtherCharges = folioLineItems.Where(x => !roomCharges.Contains(x));
 
-            var taxCalculationMetaData = new TaxCalculationMetaData
+            return new TaxCalculationMetaData
             {
                 FolioContext = folioContext,
                 PropertyTaxItem = propertyTaxItem,
@@ -79,8 +79,6 @@ namespace zenraLix.Folio.Core.Services.Tax
                 RoomCharges = roomCharges,
                 AllOtherCharges = allOtherCharges.ToList()
             };
-
-            return taxCalculationMetaData;
         }
 
         /// <summary>
